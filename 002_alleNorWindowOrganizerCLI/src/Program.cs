@@ -1,0 +1,19 @@
+using alleNor.CommonBL;
+using alleNor.CommonBL.Exceptions;
+using alleNor.WindowOrganizer;
+using alleNor.WindowOrganizerCLI.Properties;
+
+namespace alleNor.WindowOrganizerCLI
+{
+    class Program
+    {
+        /// <summary>
+        /// The process exit code is whatever the run method returns.
+        /// </summary>
+        static int Main(string[] args)
+        {
+            var cli = new CLI();
+            return cli.run(args);
+        }
+    }
+}
