@@ -32,7 +32,7 @@ namespace alleNor.WindowOrganizer
 
 		private delegate bool MonitorEnumDelegate(IntPtr hMonitor, IntPtr hdcMonitor, ref Rect lprcMonitor, IntPtr dwData);
 
-		private struct Rect
+		internal struct Rect
 		{
 			public readonly int left;
 			public readonly int top;

@@ -1,0 +1,11 @@
+using System;
+
+namespace alleNor.CommonBL.Exceptions
+{
+    public class DuplicateKeyException : Exception
+    {
+        public DuplicateKeyException(string key) : base("Duplicate key: " + key)
+        {
+        }
+    }
+}
