@@ -25,10 +25,9 @@ static void load(void)
     fclose(f);
 }
 
-/* Fills mi from the h-th monitor line (1-based); 0 when there is none. */
+/* Fills mi from the h-th monitor line (1-based) of the loaded lines; 0 when there is none. */
 static int monitor(intptr_t h, MONITORINFO *mi)
 {
-    load();
     for (int i = 0, k = 0; i < count; i++)
         if (sscanf(lines[i], "monitor %d %d %d %d %d %d %d %d %u",
                    &mi->monitor.left, &mi->monitor.top, &mi->monitor.right, &mi->monitor.bottom,
@@ -53,6 +52,7 @@ static int window(intptr_t h, RECT *r)
 int EnumDisplayMonitors(void *hdc, void *clip, MONITORENUMPROC proc, intptr_t data)
 {
     MONITORINFO mi;
+    load();
     for (intptr_t h = 1; monitor(h, &mi); h++)
         if (!proc(h, NULL, &mi.monitor, data)) break;
     return 1;
@@ -61,6 +61,7 @@ int EnumDisplayMonitors(void *hdc, void *clip, MONITORENUMPROC proc, intptr_t da
 int GetMonitorInfo(intptr_t hMonitor, MONITORINFO *mi)
 {
     MONITORINFO found;
+    load();
     if (!monitor(hMonitor, &found)) return 0;
     found.size = mi->size;
     *mi = found;
