@@ -56,8 +56,18 @@ namespace alleNor.WindowOrganizerCLI
                 Console.WriteLine("Found windows with non-empty titles [and whether it would match]");
                 // Lists every process with a non-blank title, independent of the search below, so
                 // it can show candidates even when nothing matches.
-                foreach (var proc in Process.GetProcesses().Where(
-                    x => !String.IsNullOrWhiteSpace(x.MainWindowTitle)))
+                foreach (var proc in Process.GetProcesses().Where(x =>
+                {
+                    // As in the search below, a process whose title cannot be read is left out.
+                    try
+                    {
+                        return !String.IsNullOrWhiteSpace(x.MainWindowTitle);
+                    }
+                    catch
+                    {
+                        return false;
+                    }
+                }))
                 {
                     var title = proc.MainWindowTitle;
                     bool match = _exactMatch ?
