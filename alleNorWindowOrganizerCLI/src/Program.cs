@@ -1,8 +1,3 @@
-using alleNor.CommonBL;
-using alleNor.CommonBL.Exceptions;
-using alleNor.WindowOrganizer;
-using alleNor.WindowOrganizerCLI.Properties;
-
 namespace alleNor.WindowOrganizerCLI
 {
     class Program
